@@ -127,7 +127,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 			}
 			else
 			{
-				normalVelo -= UnityEngine.Mathf.Sign(turnVelo) * minTurnVelo;
+				normalVelo -= UnityEngine.Mathf.Sign(normalVelo) * minTurnVelo;
 			}
 			float veloFract = UnityEngine.Mathf.Sign(normalVelo - turnVelo) * UnityEngine.Time.deltaTime * 2;
 			if (UnityEngine.Mathf.Abs(veloFract) > UnityEngine.Mathf.Abs(normalVelo - turnVelo))
@@ -135,9 +135,6 @@ public class BallFollow : UnityEngine.MonoBehaviour
 				veloFract = normalVelo - turnVelo;
 			}
 			turnVelo += veloFract;
-			// This assignment overwrites the eased value, so turnVelo always equals normalVelo
-			// after this line.
-			turnVelo = normalVelo;
 			object blur = this.GetComponent(typeof(MotionBlur));
 			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(blur, (object)null))
 			{

@@ -420,8 +420,8 @@ public class GameManager : MonoBehaviour {
 
 
 	public IEnumerator CollectPickup (PickupType pickupType) { 
-		// The spawn number is captured before any wait; HighGrav compares it after waiting so a
-		// gravity change from a dead ball is not undone on the next ball.
+		// The spawn number is captured before any wait; LowGrav and HighGrav compare it after
+		// waiting so a gravity change from a dead ball is not undone on the next ball.
 		var spawn = spawnCount;
 		switch (pickupType) {
 			case PickupType.Live:
@@ -444,10 +444,10 @@ public class GameManager : MonoBehaviour {
 				ball.GetComponent<Ball>().Say ("Low Gravity!");
 				Vector3 oldGrav = Physics.gravity;
 				Physics.gravity = oldGrav * 0.3f;
-				// LowGrav restores gravity after 15 seconds without the spawn check, so it can
-				// overwrite gravity set for a later ball.
+				// As with HighGrav, gravity is restored only while the same ball lives.
 				yield return new WaitForSeconds (15);
-				Physics.gravity = oldGrav;
+				if (spawn == spawnCount)
+					Physics.gravity = oldGrav;
 				break;
 			case PickupType.HighGrav:
 				ball.GetComponent<Ball>().Say ("Jupiter Gravity!");
@@ -823,7 +823,7 @@ public class GameManager : MonoBehaviour {
 					s = "Continuer";
 					break;
 			}
-		    // Return both resumes and, through the next check in the same frame, aborts.
+		    // Return resumes, as Continue does.
 		    if (GUI.Button (new Rect (cX - 325*sf, cY, 300*sf, 300*sf), s) || Input.GetKeyDown("return")) {
 		    	audio.Play ();
 				pauseScreen = false;
@@ -840,7 +840,7 @@ public class GameManager : MonoBehaviour {
 					s = "Abandonner";
 					break;
 			}
-		    if (GUI.Button (new Rect (cX + 25*sf, cY, 300*sf, 300*sf), s) || Input.GetKeyDown("return")) {
+		    if (GUI.Button (new Rect (cX + 25*sf, cY, 300*sf, 300*sf), s)) {
 		    	audio.Play ();
 		    	pauseScreen = false;
 		    	switch (language) {

@@ -9,8 +9,6 @@ public class Timer : MonoBehaviour
 		if (GameManager.singleton.isPlaying && GameManager.singleton.isLoaded) {
 			float time;
 			time = Time.time - GameManager.singleton.startTime;
-            // Dividing by timeScale gives wall-clock seconds if the game is slowed or sped up.
-            time /= Time.timeScale;
 			float minutes;
 			minutes = Mathf.Floor(time / 60);
 			// Shown as m:ss. For example, 125.7 s shows as 2:05.

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static bool quitting;
 		internal static List<GameObject> scene = new List<GameObject> ();
 		internal static int frame, pendingLevel = -1;
-		internal static double gameTime, fixedClock, fixedAccum, levelTime, now;
+		internal static double gameTime, fixedClock, levelTime, now;
 
 		class Routine
 		{
@@ -44,7 +44,7 @@ namespace UnityEngine
 			mouseTarget = null;
 			frame = 0;
 			pendingLevel = -1;
-			gameTime = fixedClock = fixedAccum = levelTime = now = 0;
+			gameTime = fixedClock = levelTime = now = 0;
 			quitting = false;
 			Time.timeScale = 1;
 			Time.deltaTime = 0;
@@ -108,18 +108,15 @@ namespace UnityEngine
 		public static void Frame () {
 			frame++;
 			StartNew ();
-			double dt = frameTime * Time.timeScale;
-			fixedAccum += dt;
-			while (fixedAccum >= fixedTime - 1e-6) {
-				fixedAccum -= fixedTime;
+			Time.deltaTime = fixedTime;
+			while (fixedClock + fixedTime <= gameTime + 1e-6) {
 				now = fixedClock += fixedTime;
-				Time.deltaTime = fixedTime;
 				Broadcast ("FixedUpdate");
 				PhysicsStep ();
 				Resume (r => r.fixedStep);
 			}
-			now = gameTime += dt;
-			Time.deltaTime = (float)dt;
+			now = gameTime;
+			Time.deltaTime = frameTime * Time.timeScale;
 			MouseMessages ();
 			Broadcast ("Update");
 			Resume (r => !r.fixedStep && r.frame < frame && gameTime >= r.until - 1e-6);
@@ -135,6 +132,8 @@ namespace UnityEngine
 					Object.Destroy (d.Key);
 				}
 			Input.Clear ();
+			// The frame's time: game time runs at timeScale.
+			gameTime += frameTime * Time.timeScale;
 			if (pendingLevel >= 0) {
 				int n = pendingLevel;
 				pendingLevel = -1;
