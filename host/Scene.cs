@@ -102,9 +102,10 @@ public static class Scene
 		for (int i = 0; i < 7; i++) {
 			gm.levelButtons [i] = new LevelButton ();
 			gm.levelButtons [i].normal = Art<Texture2D> ("level" + i);
-			gm.levelButtons [i].x = 120 + (i % 4) * 200;
-			gm.levelButtons [i].y = 330 + (i / 4) * 220;
-			gm.levelButtons [i].size = 160;
+			// Left of the Previous button and clear of the return area.
+			gm.levelButtons [i].x = 20 + (i % 3) * 125;
+			gm.levelButtons [i].y = 260 + (i / 3) * 130;
+			gm.levelButtons [i].size = 120;
 		}
 		Engine.MakePrefab (gmObject);
 		Make ("GameManagerLauncher", Vector3.zero, typeof(GameManagerLauncher)).GetComponent<GameManagerLauncher> ().gm = gmObject;
