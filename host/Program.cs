@@ -56,7 +56,7 @@ public static class Program
 	// Prints the last frame's GUI, the GUIText texts, the GUITextures and where the ball, the
 	// paddle and the camera are.
 	public static void Show () {
-		Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "--- scene {0}, time {1:F2}, screen {2}x{3}", Application.loadedLevel, Time.time, Screen.width, Screen.height));
+		Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "--- scene {0}, time {1:F2} (scale {2}), screen {3}x{4}", Application.loadedLevel, Time.time, Time.timeScale, Screen.width, Screen.height));
 		foreach (GUIRecord r in GUI.drawn)
 			if (r.kind != "DrawTexture" || r.text != "cursor")
 				Console.WriteLine ("  " + r.kind + " " + r.rect + (r.text != null ? " \"" + r.text.Replace ("\n", "\\n") + "\"" : "") + (r.state != null ? " " + r.state : "") + (r.disabled ? " disabled" : ""));

@@ -37,14 +37,12 @@ namespace UnityEngine
 		public Texture image;
 		public string tooltip;
 
-		public GUIContent (string text, string tooltip)
-		{
+		public GUIContent (string text, string tooltip) {
 			this.text = text;
 			this.tooltip = tooltip;
 		}
 
-		public GUIContent (Texture image, string tooltip)
-		{
+		public GUIContent (Texture image, string tooltip) {
 			this.image = image;
 			this.tooltip = tooltip;
 		}
@@ -84,15 +82,13 @@ namespace UnityEngine
 			set { current = value ?? DefaultSkin (); }
 		}
 
-		static GUISkin DefaultSkin ()
-		{
+		static GUISkin DefaultSkin () {
 			return defaultSkin ?? (defaultSkin = new GUISkin ());
 		}
 
 		// Host: called once a frame before the OnGUI calls. A slider or window drag ends when the
 		// button is up or a new press starts.
-		public static void BeginFrame ()
-		{
+		internal static void BeginFrame () {
 			drawn.Clear ();
 			controlId = 0;
 			names.Clear ();
@@ -103,14 +99,12 @@ namespace UnityEngine
 		}
 
 		// Host: the engine's reset lets go of focus and drags.
-		internal static void Reset ()
-		{
+		internal static void Reset () {
 			focusId = sliderId = dragId = -1;
 		}
 
 		// Host: called before each behaviour's OnGUI.
-		public static void BeginOnGUI ()
-		{
+		internal static void BeginOnGUI () {
 			skin = null;
 			enabled = true;
 			tooltip = "";
@@ -120,38 +114,28 @@ namespace UnityEngine
 			windowId = -1;
 		}
 
-		static Vector2 Mouse ()
-		{
+		static Vector2 Mouse () {
 			return new Vector2 (Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		}
 
-		static bool In (Rect r, Vector2 m)
-		{
-			return m.x >= r.x && m.x < r.x + r.width && m.y >= r.y && m.y < r.y + r.height;
-		}
-
-		static bool Inside (Rect r)
-		{
+		static bool Inside (Rect r) {
 			var m = Mouse ();
-			return In (r, m) && (!clipped || In (clip, m));
+			return r.Contains (m) && (!clipped || clip.Contains (m));
 		}
 
-		static Rect Abs (Rect r)
-		{
+		static Rect Abs (Rect r) {
 			return new Rect (r.x + ox, r.y + oy, r.width, r.height);
 		}
 
 		// True when this enabled control takes the frame's press; the press is then used up.
-		static bool Press (Rect r)
-		{
+		static bool Press (Rect r) {
 			if (!enabled || pressUsed || !Input.GetMouseButtonDown (0) || !Inside (r))
 				return false;
 			pressUsed = true;
 			return true;
 		}
 
-		static int NextId ()
-		{
+		static int NextId () {
 			var id = controlId++;
 			if (nextName != null)
 				names [nextName] = id;
@@ -159,44 +143,37 @@ namespace UnityEngine
 			return id;
 		}
 
-		static void Tip (Rect r, GUIContent content)
-		{
+		static void Tip (Rect r, GUIContent content) {
 			if (content != null && !string.IsNullOrEmpty (content.tooltip) && Inside (r))
 				tooltip = content.tooltip;
 		}
 
-		static void Record (string kind, Rect r, GUIContent c, string state)
-		{
+		static void Record (string kind, Rect r, GUIContent c, string state) {
 			string text = null;
 			if (c != null)
 				text = !string.IsNullOrEmpty (c.text) ? c.text : !string.IsNullOrEmpty (c.tooltip) ? c.tooltip : c.image != null ? c.image.name : null;
 			drawn.Add (new GUIRecord { kind = kind, rect = r, text = text, state = state, disabled = !enabled });
 		}
 
-		public static void Label (Rect position, string text)
-		{
+		public static void Label (Rect position, string text) {
 			Record ("Label", Abs (position), new GUIContent (text, ""), null);
 		}
 
-		public static void Box (Rect position, GUIContent content)
-		{
+		public static void Box (Rect position, GUIContent content) {
 			var r = Abs (position);
 			Tip (r, content);
 			Record ("Box", r, content, null);
 		}
 
-		public static void DrawTexture (Rect position, Texture image)
-		{
+		public static void DrawTexture (Rect position, Texture image) {
 			Record ("DrawTexture", Abs (position), new GUIContent (image, ""), null);
 		}
 
-		public static bool Button (Rect position, string text)
-		{
+		public static bool Button (Rect position, string text) {
 			return Button (position, new GUIContent (text, ""));
 		}
 
-		public static bool Button (Rect position, GUIContent content)
-		{
+		public static bool Button (Rect position, GUIContent content) {
 			var r = Abs (position);
 			NextId ();
 			Tip (r, content);
@@ -204,8 +181,7 @@ namespace UnityEngine
 			return Press (r);
 		}
 
-		public static bool Toggle (Rect position, bool value, GUIContent content)
-		{
+		public static bool Toggle (Rect position, bool value, GUIContent content) {
 			var r = Abs (position);
 			NextId ();
 			Tip (r, content);
@@ -217,8 +193,7 @@ namespace UnityEngine
 
 		// The focused field takes the frame's typed text; '\b' removes the last character, and
 		// line breaks are left out (one line).
-		public static string TextField (Rect position, string text)
-		{
+		public static string TextField (Rect position, string text) {
 			var r = Abs (position);
 			var id = NextId ();
 			text = text ?? "";
@@ -238,8 +213,7 @@ namespace UnityEngine
 			return text;
 		}
 
-		public static float HorizontalSlider (Rect position, float value, float left, float right)
-		{
+		public static float HorizontalSlider (Rect position, float value, float left, float right) {
 			var r = Abs (position);
 			var id = NextId ();
 			if (Press (r))
@@ -254,8 +228,7 @@ namespace UnityEngine
 
 		// Calls func at once with the window's origin added to everything drawn inside; returns
 		// the rect, moved if DragWindow dragged it.
-		public static Rect Window (int id, Rect clientRect, WindowFunction func, string text)
-		{
+		public static Rect Window (int id, Rect clientRect, WindowFunction func, string text) {
 			var r = Abs (clientRect);
 			Record ("Window", r, new GUIContent (text, ""), null);
 			saved.Push ((ox, oy, clip, clipped));
@@ -271,8 +244,7 @@ namespace UnityEngine
 
 		// A press inside the window that no control used starts a drag; the window then follows
 		// the mouse while the button is held.
-		public static void DragWindow ()
-		{
+		public static void DragWindow () {
 			if (windowId < 0)
 				return;
 			var m = Mouse ();
@@ -287,8 +259,7 @@ namespace UnityEngine
 
 		// Draws no scroll bars and keeps scrollPosition; controls inside are offset by it and
 		// answer only presses inside position.
-		public static Vector2 BeginScrollView (Rect position, Vector2 scrollPosition, Rect viewRect)
-		{
+		public static Vector2 BeginScrollView (Rect position, Vector2 scrollPosition, Rect viewRect) {
 			var r = Abs (position);
 			saved.Push ((ox, oy, clip, clipped));
 			ox = r.x - viewRect.x - scrollPosition.x;
@@ -298,21 +269,18 @@ namespace UnityEngine
 			return scrollPosition;
 		}
 
-		public static void EndScrollView ()
-		{
+		public static void EndScrollView () {
 			if (saved.Count > 0)
 				(ox, oy, clip, clipped) = saved.Pop ();
 		}
 
-		public static void SetNextControlName (string name)
-		{
+		public static void SetNextControlName (string name) {
 			nextName = name;
 		}
 
 		// Focuses the control of that name already drawn this frame (it types from the next
 		// frame on).
-		public static void FocusControl (string name)
-		{
+		public static void FocusControl (string name) {
 			int id;
 			if (name != null && names.TryGetValue (name, out id))
 				focusId = id;
