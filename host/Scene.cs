@@ -48,7 +48,7 @@ public static class Scene
 		bubble.GetComponent<Bubble> ().skin = Art<GUISkin> ("bubbleSkin");
 		bubble.GetComponent<Bubble> ().skinsmall = Art<GUISkin> ("bubbleSkinSmall");
 		bubble.transform.localScale = Vector3.zero;
-		return Engine.MakePrefab (bubble);
+		return bubble;
 	}
 
 	static GameObject Coin (Vector3 position) {
@@ -72,7 +72,7 @@ public static class Scene
 		cam.GetComponent<AudioSource> ().loop = true;
 
 		// The ball and what it instantiates.
-		GameObject bubble = Bubble ();
+		GameObject bubble = Engine.MakePrefab (Bubble ());
 		GameObject ball = Make ("Ball", Vector3.zero, typeof(Ball), typeof(Rigidbody), typeof(SphereCollider));
 		ball.tag = "Player";
 		GameObject character = Make ("mainchar_ani", Vector3.zero, typeof(Animation), typeof(Renderer));
@@ -127,6 +127,15 @@ public static class Scene
 		Make ("BallLight", Vector3.zero, typeof(Light)).GetComponent<Light> ().shadows = LightShadows.Hard;
 		Make ("ShowPath", Vector3.zero, typeof(ShowPath)).GetComponent<ShowPath> ().marker = Engine.MakePrefab (Make ("PathMarker", Vector3.zero));
 		Make ("TutorialScreen", Vector3.zero, typeof(TutorialScreen));
+
+		// The levels greet the ball in the player's language.
+		if (n > 0) {
+			MultiString hint = new MultiString ();
+			hint.en = "Draw a paddle with the mouse!";
+			hint.de = "Zeichne ein Paddel mit der Maus!";
+			hint.fr = "Dessine une planche avec la souris !";
+			Bubble ().GetComponent<Bubble> ().multiText = hint;
+		}
 
 		// The HUD.
 		Make ("Timer", new Vector3 (0.5f, 0.95f, 0), typeof(GUIText), typeof(Timer));
