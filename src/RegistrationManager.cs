@@ -84,11 +84,12 @@ public partial class RegistrationManager : MonoBehaviour
 		Screen.fullScreen = wasFullScreen;
 	}
 	public static void ParseData() {
-		// Malformed codes are ignored, so codea and codeb keep their previous values.
-		if(code.Length != 10)
-			return;
 		code = RegistrationManager.StripString(code, true);
 		regname = RegistrationManager.StripString(regname, false);
+		// Malformed codes (not 10 hex digits) are ignored, so codea and codeb keep their previous
+		// values.
+		if(code.Length != 10 || !System.Text.RegularExpressions.Regex.IsMatch(code, "^[0-9A-Fa-f]*$"))
+			return;
 		string firraw;
 		// Hex digits are picked in a fixed shuffled order. The two-digit value is repeated into
 		// both bytes and xored into both 16-bit parts.
@@ -97,7 +98,6 @@ public partial class RegistrationManager : MonoBehaviour
 		secraw = string.Empty + code[6] + code[9] + code[4] + code[5];
 		string rxraw;
 		rxraw = string.Empty + code[7] + code[1];
-		// Convert.ToInt32 throws on characters that are not hex.
 		codea = System.Convert.ToInt32(firraw, 16);
 		codeb = System.Convert.ToInt32(secraw, 16);
 		codec = System.Convert.ToInt32(rxraw, 16);

@@ -34,9 +34,10 @@ public abstract class GameTest : IDisposable
 
 	protected static Ball ball { get { return gm.ball ? gm.ball.GetComponent<Ball> () : null; } }
 
-	// What the last frame drew with this text (or tooltip), else null.
+	// What the last frame drew first with this text (or tooltip; the tooltip's own label at the
+	// mouse comes after the control), else null.
 	protected static GUIRecord Drawn (string text) {
-		return GUI.drawn.LastOrDefault (r => r.text == text);
+		return GUI.drawn.FirstOrDefault (r => r.text == text);
 	}
 
 	protected static string[] Texts (string kind) {
@@ -48,6 +49,14 @@ public abstract class GameTest : IDisposable
 		GUIRecord r = Drawn (text);
 		Assert.True (r != null, "not on screen: " + text);
 		Engine.Click (r.rect.x + r.rect.width / 2, r.rect.y + r.rect.height / 2);
+	}
+
+	// Ends the run with the prefs written and starts again from the same prefs file.
+	protected static void Restart () {
+		PlayerPrefs.Save ();
+		Engine.Reset ();
+		Scene.Start ();
+		Engine.Frame ();
 	}
 
 	// Waits out the registration window's countdown and closes it.
