@@ -297,7 +297,6 @@ namespace UnityEngine
 	{
 		public Vector3 point;
 		public float distance;
-		public Collider collider;
 	}
 
 	public static class Physics
@@ -316,7 +315,6 @@ namespace UnityEngine
 					found = true;
 					hit.distance = t;
 					hit.point = ray.origin + ray.direction * t;
-					hit.collider = c;
 				}
 			}
 			return found;

@@ -263,7 +263,7 @@ namespace UnityEngine
 			}
 			r.frame = frame;
 			r.fixedStep = r.it.Current is WaitForFixedUpdate;
-			r.until = r.it.Current is WaitForSeconds ? Time.time + ((WaitForSeconds)r.it.Current).seconds : 0;
+			r.until = r.it.Current is WaitForSeconds ? now + ((WaitForSeconds)r.it.Current).seconds : 0;
 		}
 
 		static void PhysicsStep () {

@@ -193,7 +193,6 @@ namespace UnityEngine
 			Engine.scene.Remove (this);
 		}
 
-		public AudioSource audio { get { return GetComponent<AudioSource> (); } }
 		public Animation animation { get { return GetComponent<Animation> (); } }
 		public Light light { get { return GetComponent<Light> (); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody> (); } }
