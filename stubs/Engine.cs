@@ -184,7 +184,7 @@ namespace UnityEngine
 			foreach (GameObject go in scene.ToArray ())
 				if (go.active && !go.destroyed)
 					foreach (Component c in go.components.ToArray ())
-						if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destroyed && go.active)
+						if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destroyed)
 							yield return (MonoBehaviour)c;
 		}
 
