@@ -164,7 +164,6 @@ namespace UnityEngine
 			Frame ();
 			for (int i = 1; i <= 5; i++) {
 				Input.mousePosition = new Vector3 (x1 + (x2 - x1) * i / 5, Screen.height - (y1 + (y2 - y1) * i / 5), 0);
-				Input.mouseHeld = true;
 				Frame ();
 			}
 			Input.mouseHeld = false;

@@ -154,16 +154,21 @@ public class GameRulesTests : GameTest
 		Assert.True (crystal.GetColor ("_ReflectColor").b > 0.95f);
 	}
 
-	[Fact]
-	public void CrystalTalkHoldsTheBallForItsDialogueUntilReturnSkipsIt () {
+	// Past the zoom-out, drops the ball above a cutscene zone, which freezes it at its chat
+	// position.
+	static void EnterCutscene (float y, string chatPos) {
 		StartGame ();
 		Place (50, 0);
-		// Past the zoom-out, then above the cutscene zone.
 		Engine.Wait (6.6f);
-		Place (0, -53);
+		Place (0, y);
 		Engine.Wait (1);
 		Assert.True (gm.ball.rigidbody.isKinematic);
-		Assert.Equal (GameObject.Find ("ChatPos").transform.position, gm.ball.transform.position);
+		Assert.Equal (GameObject.Find (chatPos).transform.position, gm.ball.transform.position);
+	}
+
+	[Fact]
+	public void CrystalTalkHoldsTheBallForItsDialogueUntilReturnSkipsIt () {
+		EnterCutscene (-53, "ChatPos");
 		Engine.Wait (4);
 		Assert.Equal (-15, Camera.main.transform.position.z, 1);
 		Assert.NotNull (Drawn ("Hello Friend!"));
@@ -178,14 +183,8 @@ public class GameRulesTests : GameTest
 
 	[Fact]
 	public void SpawnUFODarkensTheSkyAndSendsTheUFOThenReleasesTheBall () {
-		StartGame ();
-		Place (50, 0);
-		Engine.Wait (6.6f);
+		EnterCutscene (-83, "UFOChatPos");
 		Material sky = Camera.main.GetComponent<Skybox> ().material;
-		Place (0, -83);
-		Engine.Wait (1);
-		Assert.True (gm.ball.rigidbody.isKinematic);
-		Assert.Equal (GameObject.Find ("UFOChatPos").transform.position, gm.ball.transform.position);
 		Engine.Wait (1.1f);
 		Assert.Equal (-10, Camera.main.transform.position.z, 1);
 		Assert.NotNull (Drawn ("What a nice day!"));
