@@ -58,7 +58,7 @@ public static class Program
 	public static void Show () {
 		Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "--- scene {0}, time {1:F2} (scale {2}), screen {3}x{4}", Application.loadedLevel, Time.time, Time.timeScale, Screen.width, Screen.height));
 		foreach (GUIRecord r in GUI.drawn)
-			if (r.kind != "DrawTexture" || r.text != "cursor")
+			if (r.text != "cursor" && (r.kind != "Label" || !string.IsNullOrEmpty (r.text)))
 				Console.WriteLine ("  " + r.kind + " " + r.rect + (r.text != null ? " \"" + r.text.Replace ("\n", "\\n") + "\"" : "") + (r.state != null ? " " + r.state : "") + (r.disabled ? " disabled" : ""));
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType (typeof(GUIText)))
 			Console.WriteLine ("  GUIText " + ((GUIText)o).gameObject.name + " \"" + ((GUIText)o).text + "\"");
@@ -70,7 +70,8 @@ public static class Program
 			Console.WriteLine ("  Ball " + ball.transform.position + " velocity " + ball.rigidbody.velocity);
 		foreach (string name in new string[] { "Paddle", "StickyPaddle" }) {
 			Transform pad = GameObject.Find (name).transform;
-			Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "  {0} {1} length {2:F2} angle {3:F1}", name, pad.position, pad.localScale.x, pad.eulerAngles.z));
+			float angle = pad.eulerAngles.z > 359.95f ? 0 : pad.eulerAngles.z;
+			Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "  {0} {1} length {2:F2} angle {3:F1}", name, pad.position, pad.localScale.x, angle));
 		}
 		if (Camera.main)
 			Console.WriteLine ("  Camera " + Camera.main.transform.position);

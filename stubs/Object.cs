@@ -125,7 +125,7 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 		public bool active = true;
-		internal bool kept, isPrefab;
+		internal bool kept;
 		internal List<Component> components = new List<Component> ();
 		public Transform transform { get { return (Transform)components[0]; } }
 
