@@ -53,8 +53,8 @@ public static class Program
 		}
 	}
 
-	// Prints the last frame's GUI, the GUIText texts, the GUITextures and where the ball, the
-	// paddle and the camera are.
+	// Prints the last frame's GUI, the GUIText texts, the energy icons, where the ball, the
+	// paddles and the camera are, the sky's tint, the crystal's colour and the conveyor's scroll.
 	public static void Show () {
 		Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "--- scene {0}, time {1:F2} (scale {2}), screen {3}x{4}", Application.loadedLevel, Time.time, Time.timeScale, Screen.width, Screen.height));
 		foreach (GUIRecord r in GUI.drawn)
@@ -66,14 +66,18 @@ public static class Program
 			if (((GUITexture)o).enabled && ((GUITexture)o).gameObject.name.StartsWith ("Energy"))
 				Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "  GUITexture {0} alpha {1:F1}", ((GUITexture)o).gameObject.name, ((GUITexture)o).color.a));
 		GameObject ball = GameObject.FindWithTag ("Player");
-		if (ball)
-			Console.WriteLine ("  Ball " + ball.transform.position + " velocity " + ball.rigidbody.velocity);
+		if (ball) {
+			Animation character = ball.GetComponent<Ball> ().character.animation;
+			string clip = System.Array.Find (new string[] { "roll", "talk", "jump", "hurt" }, character.IsPlaying);
+			Console.WriteLine ("  Ball " + ball.transform.position + " velocity " + ball.rigidbody.velocity + " playing " + clip);
+		}
 		foreach (string name in new string[] { "Paddle", "StickyPaddle" }) {
 			Transform pad = GameObject.Find (name).transform;
 			float angle = pad.eulerAngles.z > 359.95f ? 0 : pad.eulerAngles.z;
 			Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "  {0} {1} length {2:F2} angle {3:F1}", name, pad.position, pad.localScale.x, angle));
 		}
 		if (Camera.main)
-			Console.WriteLine ("  Camera " + Camera.main.transform.position);
+			Console.WriteLine ("  Camera " + Camera.main.transform.position + " sky " + Camera.main.GetComponent<Skybox> ().material.GetColor ("_Tint"));
+		Console.WriteLine (string.Format (CultureInfo.InvariantCulture, "  Crystal {0}, conveyor offset {1:F2}", GameObject.Find ("ChrystalSwitch").GetComponent<Renderer> ().sharedMaterial.GetColor ("_Color"), GameObject.Find ("Fliessband").GetComponent<Renderer> ().sharedMaterial.GetTextureOffset ("_MainTex").x));
 	}
 }
