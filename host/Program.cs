@@ -17,7 +17,7 @@ public static class Program
 			string[] word = line.Trim ().Split (' ');
 			try {
 				Run (word, line.Trim ());
-			} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
+			} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException) {
 				Console.WriteLine ("Commands: wait SECONDS, click X Y, drag X1 Y1 X2 Y2, key NAME, type TEXT, show");
 			}
 		}

@@ -115,9 +115,7 @@ public static class Scene
 		GameObject padMaker = Make ("PadMaker", new Vector3 (0.5f, 0.5f, 1), typeof(GUITexture), typeof(PadMaker));
 		padMaker.GetComponent<GUITexture> ().texture = Art<Texture2D> ("blank");
 		Solid ("ClickPlane", Vector3.zero, new Vector3 (100000, 100000, 0.01f)).layer = 8;
-		GameObject paddle = Make ("Paddle", Vector3.one * 10000);
-		GameObject pad = Make ("JumpPad", Vector3.one * 10000, typeof(JumpPad), typeof(MultiAudio), typeof(AudioSource));
-		pad.transform.parent = paddle.transform;
+		GameObject pad = Make ("Paddle", Vector3.one * 10000, typeof(JumpPad), typeof(MultiAudio), typeof(AudioSource));
 		pad.GetComponent<MultiAudio> ().clips = new AudioClip[] { Art<AudioClip> ("boing1"), Art<AudioClip> ("boing2") };
 		Make ("StickyPaddle", Vector3.one * 10000, typeof(StickPaddle));
 
@@ -126,7 +124,8 @@ public static class Scene
 		Make ("RightBorder", new Vector3 (60, 0, 0));
 		Make ("BallLight", Vector3.zero, typeof(Light)).GetComponent<Light> ().shadows = LightShadows.Hard;
 		Make ("ShowPath", Vector3.zero, typeof(ShowPath)).GetComponent<ShowPath> ().marker = Engine.MakePrefab (Make ("PathMarker", Vector3.zero));
-		Make ("TutorialScreen", Vector3.zero, typeof(TutorialScreen));
+		if (n == 0)
+			Make ("TutorialScreen", Vector3.zero, typeof(TutorialScreen));
 
 		// The levels greet the ball in the player's language.
 		if (n > 0) {
@@ -197,5 +196,11 @@ public static class Scene
 		spawnUFO.bubble = bubble;
 		spawnUFO.ufo = Engine.MakePrefab (Make ("UFO", Vector3.zero, typeof(ufo)));
 		spawnUFO.ufoPos = new Vector3 (-60, y + 10, 0);
+		y -= 6;
+
+		// A hazard and, last, the level's goal.
+		Solid ("Hazard", new Vector3 (0, y, 0), new Vector3 (4, 1, 4), typeof(Hazard));
+		y -= 6;
+		Trigger ("Goal", new Vector3 (0, y, 0), new Vector3 (80, 2, 10), typeof(Goal));
 	}
 }

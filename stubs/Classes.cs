@@ -22,9 +22,9 @@ namespace UnityEngine
 		public static string inputString = "";
 		// Host-side: what the mouse and keys do in the current frame.
 		public static bool mouseDown, mouseHeld, mouseUp;
-		public static HashSet<string> keysDown = new HashSet<string> ();
+		public static HashSet<string> keysDown = new HashSet<string> (), keysHeld = new HashSet<string> ();
 		public static bool GetKeyDown (string name) { return keysDown.Contains (name); }
-		public static bool GetKey (string name) { return keysDown.Contains (name); }
+		public static bool GetKey (string name) { return keysHeld.Contains (name); }
 		public static bool GetMouseButtonDown (int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButton (int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonUp (int button) { return button == 0 && mouseUp; }

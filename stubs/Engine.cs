@@ -170,9 +170,12 @@ namespace UnityEngine
 			Input.mouseUp = true;
 			Frame ();
 		}
+		// A key is pressed as a person does: down in its first frame, held for 0.1 s.
 		public static void Key (string name) {
 			Input.keysDown.Add (name);
-			Frame ();
+			Input.keysHeld.Add (name);
+			Wait (0.1f);
+			Input.keysHeld.Remove (name);
 		}
 		public static void Type (string text) {
 			Input.inputString = text;

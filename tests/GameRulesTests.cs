@@ -15,9 +15,10 @@ public class GameRulesTests : GameTest
 		gm.ball.rigidbody.velocity = Vector3.zero;
 	}
 
+	// Brings the ball into the level's goal.
 	static void Finish () {
-		gm.StartCoroutine (gm.FinishLevel ());
-		Engine.Frame ();
+		Place (0, GameObject.Find ("Goal").transform.position.y);
+		Engine.Wait (0.1f);
 	}
 
 	static void GameOver () {
@@ -47,23 +48,23 @@ public class GameRulesTests : GameTest
 	}
 
 	[Fact]
-	public void HitsCostEnergyThenTheBallDiesAndTheLevelReloadsWhileLivesRemain () {
+	public void TheHazardHitsOncePerSafetyTimeThenTheBallDiesAndTheLevelReloadsWhileLivesRemain () {
 		StartGame ();
 		Place (50, 0);
 		Pick (PickupType.Live);
-		gm.HurtBall ();
-		gm.HurtBall ();
+		// Without gravity the ball stays on the hazard, which hits it at once and again each
+		// time the safety time has passed.
+		Physics.gravity = Vector3.zero;
+		float hazard = GameObject.Find ("Hazard").transform.position.y;
+		Place (0, hazard + 0.9f);
+		Engine.Wait (0.9f);
 		Assert.Equal (3, gm.energy);
-		for (int i = 0; i < 3; i++) {
-			Engine.Wait (1.1f);
-			gm.HurtBall ();
-		}
-		Engine.Frame ();
+		Engine.Wait (2.3f);
 		Assert.NotNull (Drawn ("Oh, No!!!"));
 		Engine.Wait (2.1f);
 		Assert.True (gm.ball);
 		Assert.Equal (0, gm.numLives [0]);
-		gm.HurtBall ();
+		Place (0, hazard + 0.9f);
 		Engine.Wait (2.1f);
 		GameOver ();
 	}
@@ -81,7 +82,8 @@ public class GameRulesTests : GameTest
 		Assert.Equal (1, Application.loadedLevel);
 		Assert.True (gm.ball);
 		Finish ();
-		Assert.NotNull (Drawn ("Yippieh!\n0 of 17\ncoins collected."));
+		// The tutorial screen stands in scene 0 only.
+		Assert.NotNull (Drawn ("Yippieh!\n0 of 14\ncoins collected."));
 		for (int i = 0; i < 3; i++) {
 			Engine.Wait (3.3f);
 			Finish ();
@@ -174,8 +176,11 @@ public class GameRulesTests : GameTest
 		Assert.NotNull (Drawn ("Hello Friend!"));
 		Engine.Wait (12);
 		Assert.NotNull (Drawn ("I've been seeking\ncover in this\ncave."));
+		// One press in slow motion, in a frame without a fixed step.
+		Pick (PickupType.SlowMo);
+		Engine.Frame ();
 		Engine.Key ("return");
-		Engine.Wait (1.5f);
+		Engine.Wait (3.75f);
 		Assert.Equal (-25, Camera.main.transform.position.z, 1);
 		Assert.False (gm.ball.rigidbody.isKinematic);
 		Assert.True (gm.ball.rigidbody.velocity.y > 0);
@@ -307,12 +312,14 @@ public class GameRulesTests : GameTest
 		Assert.Equal (1, Time.timeScale);
 		Engine.Wait (2.1f);
 		Click ("Start New Game");
-		// The last scene spawns no ball; escape there ends the game.
+		// The last scene spawns no ball; escape there ends the game, and the same press leaves
+		// the score screen for the main menu.
 		Application.LoadLevel (Application.levelCount - 1);
 		Engine.Wait (0.1f);
 		Engine.Key ("escape");
 		Assert.Equal (1, Time.timeScale);
-		GameOver ();
+		Assert.False (gm.isPlaying);
+		Assert.NotNull (Drawn ("Start Game"));
 	}
 
 	[Fact]

@@ -75,8 +75,8 @@ public class PlayTests : GameTest
 		Hold ();
 		Assert.False (Pad.audio.isPlaying);
 		Vector3 v = KickVelocity (1);
-		// The JumpPad object's own width is 1: 10 * (0.4 + 0.6 * 0.1^3).
-		Assert.Equal (4.006f, Vector3.Dot (v, Pad.transform.up), 3);
+		// The drawn paddle is 3 long: 10 * (0.4 + 0.6 * 0.3^3).
+		Assert.Equal (4.162f, Vector3.Dot (v, Pad.transform.up), 3);
 		Assert.Equal (0, Vector3.Dot (v, Pad.transform.right), 3);
 		Assert.True (Pad.audio.isPlaying);
 	}
@@ -158,19 +158,18 @@ public class PlayTests : GameTest
 	[Fact]
 	public void TheKickGrowsWithThePadWidthCubedAndSendsTheBallBackToItsSide () {
 		StartGame ();
-		Pad.transform.localScale = new Vector3 (10, 1, 1);
-		DragWorld (new Vector3 (0, -2, 0), new Vector3 (-3, -2, 0));
-		Assert.Equal (10, Vector3.Dot (KickVelocity (1), Pad.transform.up), 3);
-		Pad.transform.localScale = new Vector3 (5, 1, 1);
-		Vector3 above = BallPos + new Vector3 (0, 3, 0);
-		DragWorld (above, above - new Vector3 (3, 0, 0));
-		Assert.Equal (-4.75f, Vector3.Dot (KickVelocity (2), Pad.transform.up), 3);
+		DragWorld (new Vector3 (0, -2, 0), new Vector3 (-5, -2, 0));
+		Assert.Equal (4.75f, Vector3.Dot (KickVelocity (1), Pad.transform.up), 2);
+		// Drawn 11 long, clamped to 10.
+		Vector3 above = BallPos + new Vector3 (0, 1.5f, 0);
+		DragWorld (above, above - new Vector3 (11, 0, 0));
+		Assert.Equal (-10, Vector3.Dot (KickVelocity (2), Pad.transform.up), 3);
 	}
 
 	[Fact]
 	public void ThePadKicksOnlyOncePerMinPadIntervallAndHoldsTheBallMeanwhile () {
 		Hold ();
-		// The ball falls back onto the pad 0.82 s after its kick.
+		// The ball falls back onto the pad 0.85 s after its kick.
 		Pad.minPadIntervall = 1;
 		KickVelocity (1);
 		Engine.Wait (0.9f);
