@@ -190,10 +190,17 @@ public class BallFollow : UnityEngine.MonoBehaviour
 			else if (interpolate)
 			{
 				float targetX = ball.position.x - turnVelo * turnAngleFactor;
-				float posDelta = targetX - transform.position.x;
+				// The position kept from the last frame was remapped into the borders below, so the
+				// remap is undone before moving on from it.
+				float lastX = transform.position.x;
+				if (respectLevelConstraints)
+				{
+					lastX = minX + (lastX - minX - 10) * (maxX - minX) / (maxX - minX - 20);
+				}
+				float posDelta = targetX - lastX;
 				// The camera moves at most 30 units per second toward its target.
 				posDelta = UnityEngine.Mathf.Clamp(posDelta, UnityEngine.Time.deltaTime * -1 * 30f, UnityEngine.Time.deltaTime * 30f);
-				transform.position = new UnityEngine.Vector3(transform.position.x + posDelta, transform.position.y, transform.position.z);
+				transform.position = new UnityEngine.Vector3(lastX + posDelta, transform.position.y, transform.position.z);
 			}
 			else
 			{

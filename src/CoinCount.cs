@@ -4,7 +4,8 @@ public class CoinCount : UnityEngine.MonoBehaviour
     private int lastCoins;
 	public CoinCount()
 	{
-		// -1 can never be a real score, so the first playing frame always refreshes the display.
+		// -1 can never be a real score, so the first playing frame, and the first after a stop,
+		// always refreshes the display.
 		lastCoins = -1;
 	}
 
@@ -44,9 +45,11 @@ public class CoinCount : UnityEngine.MonoBehaviour
 		else if ((UnityEngine.Object)guiText != (UnityEngine.Object)null)
 		{
 			guiText.text = string.Empty;
+			lastCoins = -1;
 		}
 		else
 		{
+			lastCoins = -1;
 			// Viewport y of -1 moves the icon off screen while no game is playing.
 			transform.localPosition = new UnityEngine.Vector3(transform.localPosition.x, -1, transform.localPosition.z);
 		}

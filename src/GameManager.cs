@@ -366,6 +366,7 @@ public class GameManager : MonoBehaviour {
 	
 	public IEnumerator FinishLevel () {
 		stickyPaddle = false;
+		ResetEnvironment ();
 		Time.timeScale = oldTimeScale;
 		var screen = (GameObject)Instantiate(endAnimation);
 		screen.transform.parent = Camera.main.transform;
@@ -420,8 +421,8 @@ public class GameManager : MonoBehaviour {
 
 
 	public IEnumerator CollectPickup (PickupType pickupType) { 
-		// The spawn number is captured before any wait; LowGrav and HighGrav compare it after
-		// waiting so a gravity change from a dead ball is not undone on the next ball.
+		// The spawn number is captured before any wait; the gravity and size pickups compare it
+		// after waiting so an effect on a dead ball is not undone on the next ball.
 		var spawn = spawnCount;
 		switch (pickupType) {
 			case PickupType.Live:
@@ -444,20 +445,21 @@ public class GameManager : MonoBehaviour {
 				ball.GetComponent<Ball>().Say ("Low Gravity!");
 				Vector3 oldGrav = Physics.gravity;
 				Physics.gravity = oldGrav * 0.3f;
-				// As with HighGrav, gravity is restored only while the same ball lives.
+				// As with HighGrav, only this pickup's factor is undone, so an overlapping gravity
+				// pickup keeps its own, and only while the same ball lives.
 				yield return new WaitForSeconds (15);
-				if (spawn == spawnCount)
-					Physics.gravity = oldGrav;
+				if (spawn == spawnCount && ball)
+					Physics.gravity /= 0.3f;
 				break;
 			case PickupType.HighGrav:
 				ball.GetComponent<Ball>().Say ("Jupiter Gravity!");
 				oldGrav = Physics.gravity;
 				Physics.gravity = oldGrav * 3;
 				yield return new WaitForSeconds (9);
-				// ResetEnvironment on death has already restored gravity, so the restore and
-				// message are skipped if a new ball spawned meanwhile.
-				if (spawn == spawnCount) {
-					Physics.gravity = oldGrav;
+				// ResetEnvironment on death or at the level's end has already restored gravity, so
+				// the restore and message are skipped once the ball is gone or a new one spawned.
+				if (spawn == spawnCount && ball) {
+					Physics.gravity /= 3;
 					switch (GameManager.singleton.language) {
 						case 0:
 							ball.GetComponent<Ball>().Say ("Normality restored.");
@@ -487,17 +489,18 @@ public class GameManager : MonoBehaviour {
 				break;
 			case PickupType.Larger:
 				ball.GetComponent<Ball>().Say ("Some Pills make you larger");
-				Vector3 origSize = ball.transform.localScale;
 				ball.transform.localScale *= 2;
 				yield return new WaitForSeconds (15);
-				ball.transform.localScale = origSize;
+				// As with gravity, only this pickup's factor is undone, on the same living ball.
+				if (spawn == spawnCount && ball)
+					ball.transform.localScale *= 0.5f;
 				break;
 			case PickupType.Smaller:
 				ball.GetComponent<Ball>().Say ("MicroBall");
-				origSize = ball.transform.localScale;
 				ball.transform.localScale *= 0.5f;
 				yield return new WaitForSeconds (15);
-				ball.transform.localScale = origSize;
+				if (spawn == spawnCount && ball)
+					ball.transform.localScale *= 2;
 				break;
 			case PickupType.ShowPath:
 				ball.GetComponent<Ball>().Say ("See Ahead");

@@ -101,7 +101,7 @@ public class JumpPad : MonoBehaviour
                             velocityTorque = velocityRight / (2 * radius * Mathf.PI) * 100;
                             if(ball.rigidbody.isKinematic == false)
                                 if(Vector3.Dot(bv, sign * transform.up) < 0)
-                                    ball.rigidbody.velocity = transform.right * velocityRight - transform.up * Vector3.Dot(bv, sign * transform.up) * bouncyness;
+                                    ball.rigidbody.velocity = transform.right * velocityRight - transform.up * Vector3.Dot(bv, transform.up) * bouncyness;
                             // Torque is scaled by the gap between the target and current spin, so
                             // it eases toward rolling speed rather than adding spin without limit.
                             ball.rigidbody.AddTorque(-Vector3.forward * (velocityTorque - ball.rigidbody.angularVelocity.z) * (float)10000 * Time.deltaTime * sign);

@@ -87,18 +87,21 @@ public class PadMaker : MonoBehaviour
 				return;
 		}
 		// Switches between the JumpPad and StickPaddle objects. The inactive one is parked far
-		// away at 10000. Resetting oldStartPos makes the new pad take startPos on this frame.
+		// away at 10000. Resetting oldStartPos and oldEndPos makes the new pad take startPos, and
+		// the drawn angle and length, on this frame.
 		if (GameManager.singleton.stickyPaddle) {
 			if (RuntimeServices.ToBool(pad.GetComponentInChildren(typeof(JumpPad)))) {
 				pad.position = new Vector3((float)10000, (float)10000, (float)10000);
 				pad = (Transform)RuntimeServices.Coerce(RuntimeServices.GetProperty(FindObjectOfType(typeof(StickPaddle)), "transform"), typeof(Transform));
 				oldStartPos = new Vector3((float)10000, (float)10000, (float)10000);
+				oldEndPos = oldStartPos;
 			}
 		} else {
 			if (RuntimeServices.ToBool(pad.GetComponentInChildren(typeof(StickPaddle)))) {
 				pad.position = new Vector3((float)10000, (float)10000, (float)10000);
 				pad = (Transform)RuntimeServices.Coerce(RuntimeServices.GetProperty(FindObjectOfType(typeof(JumpPad)), "transform"), typeof(Transform));
 				oldStartPos = new Vector3((float)10000, (float)10000, (float)10000);
+				oldEndPos = oldStartPos;
 			}
 		}
 		// Moves and scales the root object rather than the child that holds the component.

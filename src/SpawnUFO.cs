@@ -116,7 +116,7 @@ public class SpawnUFO : MonoBehaviour {
 		// Continues the same tint curve from t = 400 to 800, so the sky ends at (0.8, 0.4, 0, 1)
 		// even when skipped.
 		for(t = 400; t<800; t++) {
-			((Skybox)Camera.main.GetComponent(typeof(Skybox))).material.SetColor("_Tint", new Color( 0.8f, 0.4f + 0.4f * Mathf.Clamp01( 2-t*0.0025f ), 0.8f * (1-t*0.0025f), 1 ));
+			((Skybox)Camera.main.GetComponent(typeof(Skybox))).material.SetColor("_Tint", new Color( 0.8f, 0.4f + 0.4f * Mathf.Clamp01( 2-t*0.0025f ), 0.8f * Mathf.Clamp01( 1-t*0.0025f ), 1 ));
 			if(!skip){
 				yield return new WaitForFixedUpdate();
 				if(Input.GetKey("return")) skip = true;

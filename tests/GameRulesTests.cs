@@ -75,12 +75,15 @@ public class GameRulesTests : GameTest
 		Place (50, 0);
 		for (int i = 0; i < 17; i++)
 			Pick (PickupType.Coin);
+		Pick (PickupType.HighGrav);
 		Finish ();
 		Assert.NotNull (Drawn ("Yippieh!\nPerfect Score!\n100 coins awarded!\n"));
 		Assert.Equal (17 * 4 + 400, gm.score);
 		Engine.Wait (3.3f);
 		Assert.Equal (1, Application.loadedLevel);
 		Assert.True (gm.ball);
+		// The next level starts at normal gravity.
+		Assert.Equal (-9.81f, Physics.gravity.y, 3);
 		Finish ();
 		// The tutorial screen stands in scene 0 only.
 		Assert.NotNull (Drawn ("Yippieh!\n0 of 14\ncoins collected."));
@@ -265,6 +268,12 @@ public class GameRulesTests : GameTest
 		Engine.Wait (15.1f);
 		Assert.Equal (-9.81f, Physics.gravity.y, 3);
 		Assert.Equal (1, gm.ball.transform.localScale.x);
+		// Overlapping gravity pickups each undo only their own factor.
+		Pick (PickupType.HighGrav);
+		Engine.Wait (1);
+		Pick (PickupType.LowGrav);
+		Engine.Wait (15.1f);
+		Assert.Equal (-9.81f, Physics.gravity.y, 3);
 	}
 
 	[Fact]

@@ -119,6 +119,11 @@ public class PlayTests : GameTest
 		Engine.Click (256, 192);
 		Assert.Equal (50, Cam.transform.position.x, 2);
 		Assert.Equal (new Vector3 (0.25f, 0.75f, 0), GameObject.Find ("Cursor").transform.position);
+		// An easing camera stays there too.
+		follow.allowFreeYScroll = false;
+		follow.interpolate = true;
+		Engine.Wait (1);
+		Assert.Equal (50, Cam.transform.position.x, 2);
 	}
 
 	[Fact]
