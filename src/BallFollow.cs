@@ -50,7 +50,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 	public void Start()
 	{
 		UnityEngine.GameObject leftBorder = UnityEngine.GameObject.Find("LeftBorder");
-		if ((UnityEngine.Object)leftBorder != (UnityEngine.Object)null)
+		if (leftBorder != null)
 		{
 			minX = leftBorder.transform.position.x;
 		}
@@ -61,7 +61,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 			respectLevelConstraints = false;
 		}
 		UnityEngine.GameObject rightBorder = UnityEngine.GameObject.Find("RightBorder");
-		if ((UnityEngine.Object)rightBorder != (UnityEngine.Object)null)
+		if (rightBorder != null)
 		{
 			maxX = rightBorder.transform.position.x;
 		}
@@ -70,7 +70,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 			respectLevelConstraints = false;
 		}
 		// Music starts only when a game is running and music is enabled in GameManager.
-		if ((UnityEngine.Object)audio != (UnityEngine.Object)null && audio.enabled && (UnityEngine.Object)GameManager.singleton != (UnityEngine.Object)null && GameManager.singleton.isPlaying && GameManager.singleton.musicEnable)
+		if (audio != null && audio.enabled && GameManager.singleton != null && GameManager.singleton.isPlaying && GameManager.singleton.musicEnable)
 		{
 			audio.Play();
 		}
@@ -96,15 +96,15 @@ public class BallFollow : UnityEngine.MonoBehaviour
 		}
 		// The ball can spawn later than the camera, so it is searched for each frame until it is
 		// found.
-		if ((UnityEngine.Object)ball == (UnityEngine.Object)null)
+		if (ball == null)
 		{
 			object obj = UnityEngine.Object.FindObjectOfType(typeof(Ball));
-			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj, (object)null))
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(obj, null))
 			{
 				ball = (UnityEngine.Transform)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetProperty(obj, "transform"), typeof(UnityEngine.Transform));
 			}
 		}
-		if ((UnityEngine.Object)ball != (UnityEngine.Object)null)
+		if (ball != null)
 		{
 			float normalVelo = default(float);
 			if (ball.rigidbody.isKinematic)
@@ -136,11 +136,11 @@ public class BallFollow : UnityEngine.MonoBehaviour
 			}
 			turnVelo += veloFract;
 			object blur = this.GetComponent(typeof(MotionBlur));
-			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(blur, (object)null))
+			if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(blur, null))
 			{
 				// Blur is baseBlur plus speed times turnBlurFactor, capped at maxBlur; e.g. speed
 				// 5 gives 0.2 + 0.5 = 0.7, and speed 10 caps at 1.
-				Boo.Lang.Runtime.RuntimeServices.SetProperty(blur, "blurAmount", (object)(baseBlur + UnityEngine.Mathf.Clamp(turnVelo * turnBlurFactor, 0, maxBlur - baseBlur)));
+				Boo.Lang.Runtime.RuntimeServices.SetProperty(blur, "blurAmount", baseBlur + UnityEngine.Mathf.Clamp(turnVelo * turnBlurFactor, 0, maxBlur - baseBlur));
 			}
 			if (allowFreeYScroll)
 			{

@@ -58,11 +58,11 @@ public class Bubble : UnityEngine.MonoBehaviour
 		// object.
 		guiTexture.pixelInset = new UnityEngine.Rect(sizeX * -1 * hookX, guiTexture.pixelInset.y, guiTexture.pixelInset.width, guiTexture.pixelInset.height);
 		guiTexture.pixelInset = new UnityEngine.Rect(guiTexture.pixelInset.x, sizeY * -1 * hookY, guiTexture.pixelInset.width, guiTexture.pixelInset.height);
-		if ((UnityEngine.Object)hookObject == (UnityEngine.Object)null && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityEngine.Object.FindObjectOfType(typeof(Ball)), (object)null))
+		if (hookObject == null && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityEngine.Object.FindObjectOfType(typeof(Ball)), null))
 		{
 			hookObject = (UnityEngine.GameObject)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetProperty(UnityEngine.Object.FindObjectOfType(typeof(Ball)), "gameObject"), typeof(UnityEngine.GameObject));
 		}
-		if ((UnityEngine.Object)hookObject != (UnityEngine.Object)null)
+		if (hookObject != null)
 		{
 			transform.position = UnityEngine.Camera.main.WorldToViewportPoint(hookObject.transform.position);
 			// Keeps the bubble from dropping below the bottom of the screen.

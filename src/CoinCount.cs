@@ -20,7 +20,7 @@ public class CoinCount : UnityEngine.MonoBehaviour
 			int score = GameManager.singleton.score;
 			if (score != lastCoins)
 			{
-				if ((UnityEngine.Object)guiText != (UnityEngine.Object)null)
+				if (guiText != null)
 				{
 					guiText.text = score.ToString("0000");
 				}
@@ -42,7 +42,7 @@ public class CoinCount : UnityEngine.MonoBehaviour
 				lastCoins = score;
 			}
 		}
-		else if ((UnityEngine.Object)guiText != (UnityEngine.Object)null)
+		else if (guiText != null)
 		{
 			guiText.text = string.Empty;
 			lastCoins = -1;

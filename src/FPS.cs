@@ -14,7 +14,7 @@ public class FPS : UnityEngine.MonoBehaviour
 
 	public void Start()
 	{
-		if (!(bool)(UnityEngine.Object)guiText)
+		if (!guiText)
 		{
 			UnityEngine.MonoBehaviour.print("FramesPerSecond needs a GUIText component!");
 			enabled = false;

@@ -43,7 +43,7 @@ public class JumpPad : MonoBehaviour
     /// </summary>
     public bool DoPaddle(float sign, int i, bool reset) {
         float velocityRight = 0;
-        if(((Behaviour)((Ball)ball.GetComponent(typeof(Ball)))).enabled == false)
+        if(((Ball)ball.GetComponent(typeof(Ball))).enabled == false)
             return false;
         if(ball.rigidbody.isKinematic == true)
             return false;
@@ -104,7 +104,7 @@ public class JumpPad : MonoBehaviour
                                     ball.rigidbody.velocity = transform.right * velocityRight - transform.up * Vector3.Dot(bv, transform.up) * bouncyness;
                             // Torque is scaled by the gap between the target and current spin, so
                             // it eases toward rolling speed rather than adding spin without limit.
-                            ball.rigidbody.AddTorque(-Vector3.forward * (velocityTorque - ball.rigidbody.angularVelocity.z) * (float)10000 * Time.deltaTime * sign);
+                            ball.rigidbody.AddTorque(-Vector3.forward * (velocityTorque - ball.rigidbody.angularVelocity.z) * 10000 * Time.deltaTime * sign);
                         }
                         if(lastKick < Time.timeSinceLevelLoad - minPadIntervall) {
                             if(ball.rigidbody.isKinematic == false) {
@@ -112,7 +112,7 @@ public class JumpPad : MonoBehaviour
                                 // Launch strength grows with pad width cubed. With width 10 it is
                                 // 0.4+0.6*1 = 1.0 of velo, and with width 5 it is 0.4+0.6*0.125 =
                                 // 0.475. The direction follows the side the ball came from.
-                                ball.rigidbody.velocity = ball.rigidbody.velocity + transform.up * velo * (0.4f + 0.6f * Mathf.Pow(transform.localScale.x * 0.1f, (float)3)) * Mathf.Sign(oldBallDot[i]);
+                                ball.rigidbody.velocity = ball.rigidbody.velocity + transform.up * velo * (0.4f + 0.6f * Mathf.Pow(transform.localScale.x * 0.1f, 3)) * Mathf.Sign(oldBallDot[i]);
                                 // The sound only plays if at least 0.2 s have passed since the
                                 // last kick, so quick repeat contacts stay quiet.
                                 if(lastKick < Time.timeSinceLevelLoad - 0.2f)
@@ -206,7 +206,7 @@ public class JumpPad : MonoBehaviour
                         if(posCloseRight > (transform.localScale.x + oldPadScale[0].x) * -1 * 0.5f - radius) {
                             float velocityRight;
                             velocityRight = Vector3.Dot(ball.rigidbody.velocity, transform.right);
-                            ball.rigidbody.velocity = transform.right * velocityRight + Mathf.Sign(transform.up.y) * transform.up * velo * (0.4f + 0.6f * Mathf.Pow(transform.localScale.x * 0.1f, (float)3));
+                            ball.rigidbody.velocity = transform.right * velocityRight + Mathf.Sign(transform.up.y) * transform.up * velo * (0.4f + 0.6f * Mathf.Pow(transform.localScale.x * 0.1f, 3));
                         }
                 }
             }

@@ -40,7 +40,7 @@ public class LivesAndEnergy : MonoBehaviour
 			for (int i = 0; i < numEnergies; i++) {
 				energyObjects[i] = Instantiate(energyObject) as GameObject;
 				energyObjects[i].transform.parent = transform;
-				energyObjects[i].transform.localPosition = new Vector3(live * (0.7f) + i * live * 1.1f, 1 - live, (float)0);
+				energyObjects[i].transform.localPosition = new Vector3(live * (0.7f) + i * live * 1.1f, 1 - live, 0);
 				float live2;
 				live2 = 64f / Screen.width;
 				Vector3 scale;

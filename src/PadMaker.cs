@@ -17,7 +17,7 @@ public class PadMaker : MonoBehaviour
     public float maxSize;
     public bool didPlacePad;
     public PadMaker () {
-        startPos = new Vector3((float)100, (float)100, (float)100);
+        startPos = new Vector3(100, 100, 100);
         minSize = 1;
         maxSize = 10;
         didPlacePad = false;
@@ -27,7 +27,7 @@ public class PadMaker : MonoBehaviour
         // The plane is kept inactive and only turned on around each raycast, so it cannot block
         // other clicks.
         clickPlane.active = false;
-        ((Behaviour)guiTexture).enabled = true;
+        guiTexture.enabled = true;
     }
     public void OnMouseDown () {
         if (enabled) {
@@ -37,7 +37,7 @@ public class PadMaker : MonoBehaviour
 		    RaycastHit hit;
 		    hit = default(RaycastHit);
 		    // Layer 8 only. The click plane gives the world point, which is flattened to z = 0.
-		    if (Physics.Raycast(ray, out hit, (float)Mathf.Infinity, 1 << 8)) {
+		    if (Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << 8)) {
 			    startPos = hit.point;
 			    startPos.z = 0;
 			    endPos = startPos;
@@ -61,7 +61,7 @@ public class PadMaker : MonoBehaviour
 		    RaycastHit hit;
 		    hit = default(RaycastHit);
 		    // A missed raycast leaves hit at its default, so endPos is taken as zero.
-		    Physics.Raycast(ray, out hit, (float)Mathf.Infinity, 1 << 8);
+		    Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << 8);
 		    endPos = hit.point;
 		    endPos.z = 0;
 		    // This removes the camera's movement since the press, keeping the drag tied to the
@@ -91,16 +91,16 @@ public class PadMaker : MonoBehaviour
 		// the drawn angle and length, on this frame.
 		if (GameManager.singleton.stickyPaddle) {
 			if (RuntimeServices.ToBool(pad.GetComponentInChildren(typeof(JumpPad)))) {
-				pad.position = new Vector3((float)10000, (float)10000, (float)10000);
+				pad.position = new Vector3(10000, 10000, 10000);
 				pad = (Transform)RuntimeServices.Coerce(RuntimeServices.GetProperty(FindObjectOfType(typeof(StickPaddle)), "transform"), typeof(Transform));
-				oldStartPos = new Vector3((float)10000, (float)10000, (float)10000);
+				oldStartPos = new Vector3(10000, 10000, 10000);
 				oldEndPos = oldStartPos;
 			}
 		} else {
 			if (RuntimeServices.ToBool(pad.GetComponentInChildren(typeof(StickPaddle)))) {
-				pad.position = new Vector3((float)10000, (float)10000, (float)10000);
+				pad.position = new Vector3(10000, 10000, 10000);
 				pad = (Transform)RuntimeServices.Coerce(RuntimeServices.GetProperty(FindObjectOfType(typeof(JumpPad)), "transform"), typeof(Transform));
-				oldStartPos = new Vector3((float)10000, (float)10000, (float)10000);
+				oldStartPos = new Vector3(10000, 10000, 10000);
 				oldEndPos = oldStartPos;
 			}
 		}
@@ -118,7 +118,7 @@ public class PadMaker : MonoBehaviour
 			// Rotates the pad to lie along the drag, in degrees. The length is clamped to
 			// minSize..maxSize.
 			angle = 57.29578f * Mathf.Atan2(dir.y, dir.x);
-			pad.eulerAngles = new Vector3((float)0, (float)0, angle);
+			pad.eulerAngles = new Vector3(0, 0, angle);
 			Vector3 scale;
 			scale = pad.localScale;
 			scale.x = size;
