@@ -106,7 +106,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 		}
 		if (ball != null)
 		{
-			float normalVelo = default(float);
+			float normalVelo;
 			if (ball.rigidbody.isKinematic)
 			{
 				normalVelo = 0;
@@ -158,8 +158,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 					y = 0;
 				}
 				UnityEngine.Vector2 relativeTargetCamPos = new UnityEngine.Vector2(turnVelo * -1 * turnAngleFactor * x, turnVelo * -1 * turnAngleFactor * y) - relativeCamPos;
-				float magnitude = default(float);
-				magnitude = relativeTargetCamPos.magnitude;
+				float magnitude = relativeTargetCamPos.magnitude;
 				UnityEngine.Vector2 offset;
 				// The offset moves at 10 units per second toward the target and is cut to the
 				// remaining distance so it never overshoots.

@@ -31,15 +31,14 @@ public class Bubble : UnityEngine.MonoBehaviour
 
 	public void Awake()
 	{
-		Bubble bubble = this;
 		// multiText, when set, wins over startText.
 		if (multiText != null)
 		{
-			bubble.SetText(multiText.GetString());
+			SetText(multiText.GetString());
 		}
 		else
 		{
-			bubble.SetText(startText);
+			SetText(startText);
 		}
 		startTime = UnityEngine.Time.time;
 	}

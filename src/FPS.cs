@@ -31,7 +31,7 @@ public class FPS : UnityEngine.MonoBehaviour
 		// Adds each frame's rate scaled by timeScale; the average over the interval is what is
 		// shown.
 		accum += UnityEngine.Time.timeScale / UnityEngine.Time.deltaTime;
-		frames = checked(frames + 1);
+		frames++;
 		// Refreshes every updateInterval seconds, 0.5 by default.
 		if (!(timeleft > 0f))
 		{

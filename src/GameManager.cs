@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviour {
 	public GameObject endAnimation;
 	private int[] curLevel = new int[2];
 	private bool twoPlayers;
-	private float lastDamage = 10 * -1;
+	private float lastDamage = -10;
 	public static GameManager singleton; 
 
 	private bool options, levelchoose;
@@ -191,7 +191,7 @@ public class GameManager : MonoBehaviour {
 			Screen.showCursor = false;
 	    	// Damage immunity lasts damageSafetyTime seconds after the last hit; lastDamage starts
 	    	// at -10 so the first hit of a session is never blocked.
-	    	damageSafety = (Time.time - lastDamage > damageSafetyTime) ? false : true;
+	    	damageSafety = Time.time - lastDamage <= damageSafetyTime;
 	    	
 		    if (Input.GetKeyDown ("escape") || Input.GetKeyDown ("p")) {
 		    	if (isPlaying) {
@@ -1059,8 +1059,7 @@ public class GameManager : MonoBehaviour {
 			    i = 0;
 			    foreach (Resolution r in Screen.resolutions) {
 			    	if (r.height >= 600) {
-			    		float a = 0;
-						if (GUI.Toggle (new Rect (a, 25*i++, 240*sf - 20, 25), Screen.width == r.width && Screen.height == r.height,
+						if (GUI.Toggle (new Rect (0, 25*i++, 240*sf - 20, 25), Screen.width == r.width && Screen.height == r.height,
 							new GUIContent ("" + r.width + "x" + r.height, 
 							MultiStr ("Set Screen Mode to ", "Auflösung auf ", "Changer le mode écran à") + r.width + "x" + r.height + MultiStr ("", " einstellen", "")))) {
 							// Choosing the current resolution does nothing; a new one is applied

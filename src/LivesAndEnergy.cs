@@ -41,11 +41,9 @@ public class LivesAndEnergy : MonoBehaviour
 				energyObjects[i] = Instantiate(energyObject) as GameObject;
 				energyObjects[i].transform.parent = transform;
 				energyObjects[i].transform.localPosition = new Vector3(live * (0.7f) + i * live * 1.1f, 1 - live, 0);
-				float live2;
-				live2 = 64f / Screen.width;
 				Vector3 scale;
 				scale = energyObjects[i].transform.localScale;
-				scale.x = live2;
+				scale.x = live;
 				energyObjects[i].transform.localScale = scale;
 				scale = energyObjects[i].transform.localScale;
 				// Height is set from width times the aspect ratio so the icon stays square on

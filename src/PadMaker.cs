@@ -35,7 +35,6 @@ public class PadMaker : MonoBehaviour
 		    Ray ray;
 		    ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		    RaycastHit hit;
-		    hit = default(RaycastHit);
 		    // Layer 8 only. The click plane gives the world point, which is flattened to z = 0.
 		    if (Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << 8)) {
 			    startPos = hit.point;
@@ -59,7 +58,6 @@ public class PadMaker : MonoBehaviour
 		    Ray ray;
 		    ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		    RaycastHit hit;
-		    hit = default(RaycastHit);
 		    // A missed raycast leaves hit at its default, so endPos is taken as zero.
 		    Physics.Raycast(ray, out hit, Mathf.Infinity, 1 << 8);
 		    endPos = hit.point;
