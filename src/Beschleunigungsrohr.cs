@@ -4,7 +4,7 @@ using UnityEngine;
 public class Beschleunigungsrohr : MonoBehaviour {
 	public float v = 20.0f;
 	public float grad = 5.0f;
-	private float lastColl = 0;
+	private float pushTimeLeft = 0;
 	private Rigidbody collRB;
 	public bool useTransform = true;
 	
@@ -14,7 +14,7 @@ public class Beschleunigungsrohr : MonoBehaviour {
 	public void OnCollisionEnter ( Collision coll  ) {
 		if(coll.transform.GetComponent(typeof(Ball)) != null) {
 			collRB = coll.rigidbody;
-			lastColl = 0.2f;
+			pushTimeLeft = 0.2f;
 		}
 	}
 	
@@ -23,8 +23,8 @@ public class Beschleunigungsrohr : MonoBehaviour {
 	}		
 			
 	public void FixedUpdate () {
-		if(lastColl > 0) {
-			lastColl -= Time.deltaTime;
+		if(pushTimeLeft > 0) {
+			pushTimeLeft -= Time.deltaTime;
 			
 			Vector3 dist = collRB.transform.position;
 			dist.y = 0;

@@ -50,7 +50,7 @@ public class Bubble : UnityEngine.MonoBehaviour
 
 	public void LateUpdate()
 	{
-		float sinceTis;
+		float age;
 		guiTexture.pixelInset = new UnityEngine.Rect(guiTexture.pixelInset.x, guiTexture.pixelInset.y, sizeX, guiTexture.pixelInset.height);
 		guiTexture.pixelInset = new UnityEngine.Rect(guiTexture.pixelInset.x, guiTexture.pixelInset.y, guiTexture.pixelInset.width, sizeY);
 		// Offsets the texture so the point at hookX, hookY of the bubble sits on the tracked
@@ -72,13 +72,13 @@ public class Bubble : UnityEngine.MonoBehaviour
 			// Z is zeroed because WorldToViewportPoint puts camera distance there.
 			transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y, 0);
 		}
-		sinceTis = UnityEngine.Time.time - startTime;
-		if (sinceTis > timeToLive - 0.5f)
+		age = UnityEngine.Time.time - startTime;
+		if (age > timeToLive - 0.5f)
 		{
 			// Alpha is the time left, going from 0.5 to 0 over the last half second.
-			guiTexture.color = new UnityEngine.Color(guiTexture.color.r, guiTexture.color.g, guiTexture.color.b, timeToLive - sinceTis);
+			guiTexture.color = new UnityEngine.Color(guiTexture.color.r, guiTexture.color.g, guiTexture.color.b, timeToLive - age);
 		}
-		if (sinceTis > timeToLive)
+		if (age > timeToLive)
 		{
 			UnityEngine.Object.Destroy(gameObject);
 		}

@@ -32,8 +32,8 @@ public class CoinCount : UnityEngine.MonoBehaviour
 					transform.localPosition = new UnityEngine.Vector3(transform.localPosition.x, vGap, transform.localPosition.z);
 					float hGap = (UnityEngine.Screen.width - 150f) / UnityEngine.Screen.width;
 					transform.localPosition = new UnityEngine.Vector3(hGap, transform.localPosition.y, transform.localPosition.z);
-					float crdSize = 64f / UnityEngine.Screen.width;
-					transform.localScale = new UnityEngine.Vector3(crdSize, transform.localScale.y, transform.localScale.z);
+					float iconWidth = 64f / UnityEngine.Screen.width;
+					transform.localScale = new UnityEngine.Vector3(iconWidth, transform.localScale.y, transform.localScale.z);
 					// Multiplying by width over height keeps the icon square on screens that are
 					// not square.
 					float vertScale = transform.localScale.x * UnityEngine.Screen.width / UnityEngine.Screen.height;

@@ -226,8 +226,8 @@ public class GameManager : MonoBehaviour {
 		yield return new WaitForSeconds (0.5f);
 		for (int i = 0; i < 300; i++) {
 			// Distance grows linearly: step 150 gives 10 + 0.5 * 15 = 17.5 units.
-			var goal = (10 + (i/300.0f) * 15);
-			var zToBe = (spawnPosition.position - spawnPosition.forward * goal).z;
+			var distance = (10 + (i/300.0f) * 15);
+			var zToBe = (spawnPosition.position - spawnPosition.forward * distance).z;
 			var camPos = Camera.main.transform.position;
 			camPos.z = zToBe;
 			Camera.main.transform.position = camPos;

@@ -21,9 +21,9 @@ public class LivesAndEnergy : MonoBehaviour
 	/// stops, so the icons are cleared.
 	/// </summary>
 	public void Update () {
-		float live;
-		// An icon is 64 pixels in viewport units. At 1280 px wide, live = 0.05.
-		live = 64f / Screen.width;
+		float iconSize;
+		// An icon is 64 pixels in viewport units. At 1280 px wide, iconSize = 0.05.
+		iconSize = 64f / Screen.width;
 		int numEnergies;
 		numEnergies = GameManager.singleton.startEnergy;
 		if (! GameManager.singleton.isPlaying)
@@ -40,10 +40,10 @@ public class LivesAndEnergy : MonoBehaviour
 			for (int i = 0; i < numEnergies; i++) {
 				energyObjects[i] = Instantiate(energyObject) as GameObject;
 				energyObjects[i].transform.parent = transform;
-				energyObjects[i].transform.localPosition = new Vector3(live * (0.7f) + i * live * 1.1f, 1 - live, 0);
+				energyObjects[i].transform.localPosition = new Vector3(iconSize * (0.7f) + i * iconSize * 1.1f, 1 - iconSize, 0);
 				Vector3 scale;
 				scale = energyObjects[i].transform.localScale;
-				scale.x = live;
+				scale.x = iconSize;
 				energyObjects[i].transform.localScale = scale;
 				scale = energyObjects[i].transform.localScale;
 				// Height is set from width times the aspect ratio so the icon stays square on

@@ -10,7 +10,7 @@ public class PadMaker : MonoBehaviour
     private Vector3 oldStartPos;
     private Vector3 oldEndPos;
     public Vector3 endPos;
-    private Vector3 startScreenPos;
+    private Vector3 startCamPos;
     public static GameObject clickPlane;
     private Transform pad;
     public float minSize;
@@ -42,7 +42,7 @@ public class PadMaker : MonoBehaviour
 			    endPos = startPos;
 			    // The camera position at press time is stored so drag points can be corrected if
 			    // the camera moves during the drag.
-			    startScreenPos = Camera.main.transform.position;
+			    startCamPos = Camera.main.transform.position;
 		    }
 		    Screen.showCursor = false;
 		    clickPlane.active = false;
@@ -64,8 +64,8 @@ public class PadMaker : MonoBehaviour
 		    endPos.z = 0;
 		    // This removes the camera's movement since the press, keeping the drag tied to the
 		    // original view.
-		    endPos.x = endPos.x - (Camera.main.transform.position.x - startScreenPos.x);
-		    endPos.y = endPos.y - (Camera.main.transform.position.y - startScreenPos.y);
+		    endPos.x = endPos.x - (Camera.main.transform.position.x - startCamPos.x);
+		    endPos.y = endPos.y - (Camera.main.transform.position.y - startCamPos.y);
 		    clickPlane.active = false;
 		}
 	}

@@ -153,8 +153,8 @@ public class SpawnUFO : MonoBehaviour {
 		}
 		
 		// BallFollow is turned off so it cannot override this manual 100-unit pan.
-		MonoBehaviour region = (MonoBehaviour)Camera.main.GetComponent(typeof(BallFollow));
-		region.enabled = false;
+		MonoBehaviour ballFollow = (MonoBehaviour)Camera.main.GetComponent(typeof(BallFollow));
+		ballFollow.enabled = false;
 		yield return new WaitForSeconds(0.5f);
 		
 		for(t = 0; t<400; t++) {
@@ -165,7 +165,7 @@ public class SpawnUFO : MonoBehaviour {
 		}
 		
 		// The camera returns to following before the ball is released.
-		region.enabled = true;
+		ballFollow.enabled = true;
 		
 		coll.rigidbody.isKinematic = false;
 		
