@@ -115,7 +115,7 @@ public class PadMaker : MonoBehaviour
 			float angle;
 			// Rotates the pad to lie along the drag, in degrees. The length is clamped to
 			// minSize..maxSize.
-			angle = 57.29578f * Mathf.Atan2(dir.y, dir.x);
+			angle = Mathf.Rad2Deg * Mathf.Atan2(dir.y, dir.x);
 			pad.eulerAngles = new Vector3(0, 0, angle);
 			Vector3 scale;
 			scale = pad.localScale;
