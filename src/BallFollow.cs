@@ -157,7 +157,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 					x = 0;
 					y = 0;
 				}
-				UnityEngine.Vector2 relativeTargetCamPos = new UnityEngine.Vector2(turnVelo * -1 * turnAngleFactor * x, turnVelo * -1 * turnAngleFactor * y) - relativeCamPos;
+				UnityEngine.Vector2 relativeTargetCamPos = new UnityEngine.Vector2(-turnVelo * turnAngleFactor * x, -turnVelo * turnAngleFactor * y) - relativeCamPos;
 				float magnitude = relativeTargetCamPos.magnitude;
 				UnityEngine.Vector2 offset;
 				// The offset moves at 10 units per second toward the target and is cut to the
@@ -198,7 +198,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 				}
 				float posDelta = targetX - lastX;
 				// The camera moves at most 30 units per second toward its target.
-				posDelta = UnityEngine.Mathf.Clamp(posDelta, UnityEngine.Time.deltaTime * -1 * 30f, UnityEngine.Time.deltaTime * 30f);
+				posDelta = UnityEngine.Mathf.Clamp(posDelta, -UnityEngine.Time.deltaTime * 30f, UnityEngine.Time.deltaTime * 30f);
 				transform.position = new UnityEngine.Vector3(lastX + posDelta, transform.position.y, transform.position.z);
 			}
 			else
@@ -226,7 +226,7 @@ public class BallFollow : UnityEngine.MonoBehaviour
 					// Moves toward yScroll at ScrollSpeed per second, clamped to the remaining gap
 					// so it stops exactly on it.
 					float yDelta = ScrollSpeed * UnityEngine.Time.deltaTime * UnityEngine.Mathf.Sign(diffY);
-					transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y - UnityEngine.Mathf.Clamp(yDelta, UnityEngine.Mathf.Abs(diffY) * -1, UnityEngine.Mathf.Abs(diffY)), transform.position.z);
+					transform.position = new UnityEngine.Vector3(transform.position.x, transform.position.y - UnityEngine.Mathf.Clamp(yDelta, -UnityEngine.Mathf.Abs(diffY), UnityEngine.Mathf.Abs(diffY)), transform.position.z);
 				}
 				else
 				{

@@ -38,7 +38,7 @@ public class Beschleunigungsrohr : MonoBehaviour {
 			
 			Vector3 dir = dist;
 			dir.x = dist.z;
-			dir.z = dist.x * -1;
+			dir.z = -dist.x;
 
 			collRB.velocity = dir * v + Vector3.down * v/grad;
 		}

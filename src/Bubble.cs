@@ -55,8 +55,8 @@ public class Bubble : UnityEngine.MonoBehaviour
 		guiTexture.pixelInset = new UnityEngine.Rect(guiTexture.pixelInset.x, guiTexture.pixelInset.y, guiTexture.pixelInset.width, sizeY);
 		// Offsets the texture so the point at hookX, hookY of the bubble sits on the tracked
 		// object.
-		guiTexture.pixelInset = new UnityEngine.Rect(sizeX * -1 * hookX, guiTexture.pixelInset.y, guiTexture.pixelInset.width, guiTexture.pixelInset.height);
-		guiTexture.pixelInset = new UnityEngine.Rect(guiTexture.pixelInset.x, sizeY * -1 * hookY, guiTexture.pixelInset.width, guiTexture.pixelInset.height);
+		guiTexture.pixelInset = new UnityEngine.Rect(-sizeX * hookX, guiTexture.pixelInset.y, guiTexture.pixelInset.width, guiTexture.pixelInset.height);
+		guiTexture.pixelInset = new UnityEngine.Rect(guiTexture.pixelInset.x, -sizeY * hookY, guiTexture.pixelInset.width, guiTexture.pixelInset.height);
 		if (hookObject == null && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(UnityEngine.Object.FindObjectOfType(typeof(Ball)), null))
 		{
 			hookObject = (UnityEngine.GameObject)Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetProperty(UnityEngine.Object.FindObjectOfType(typeof(Ball)), "gameObject"), typeof(UnityEngine.GameObject));

@@ -86,7 +86,7 @@ public class JumpPad : MonoBehaviour
         // face line. The right-distance must lie within the pad span widened by the ball radius.
         if(posCloseUp * oldBallDot[i] < 0)
             if(posCloseRight < radius)
-                if(posCloseRight > (transform.localScale.x + oldPadScale[i].x) * -1 * 0.5f - radius)
+                if(posCloseRight > -(transform.localScale.x + oldPadScale[i].x) * 0.5f - radius)
                     if(posCloseUp * sign < 0) {
                         doPaddling = true;
                         Vector3 bv;
@@ -139,7 +139,7 @@ public class JumpPad : MonoBehaviour
                                 Vector3 surfacePos;
                                 surfacePos = ball.position - (ballObject.collPoint + ballObject.collNormal * radius);
                                 float surfaceHeight;
-                                surfaceHeight = Vector3.Dot(surfacePos, ballObject.collNormal) * -1;
+                                surfaceHeight = -Vector3.Dot(surfacePos, ballObject.collNormal);
                                 if(surfaceHeight > 0)
                                     ball.position = ball.position + ballObject.collNormal * surfaceHeight;
                             }
@@ -203,7 +203,7 @@ public class JumpPad : MonoBehaviour
                     float radius;
                     radius = ball.localScale.x * 0.5f;
                     if(posCloseRight < radius)
-                        if(posCloseRight > (transform.localScale.x + oldPadScale[0].x) * -1 * 0.5f - radius) {
+                        if(posCloseRight > -(transform.localScale.x + oldPadScale[0].x) * 0.5f - radius) {
                             float velocityRight;
                             velocityRight = Vector3.Dot(ball.rigidbody.velocity, transform.right);
                             ball.rigidbody.velocity = transform.right * velocityRight + Mathf.Sign(transform.up.y) * transform.up * velo * (0.4f + 0.6f * Mathf.Pow(transform.localScale.x * 0.1f, 3));
